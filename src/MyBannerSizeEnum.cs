@@ -1,0 +1,4 @@
+public enum MyBannerSizeEnum {
+	Empty,
+	Banner
+}

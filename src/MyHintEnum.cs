@@ -1,0 +1,5 @@
+public enum MyHintEnum {
+	HINT_SOLVE_QUESTION,
+	HINT_SHOW_LETTER,
+	HINT_REMOVE_LETTER
+}

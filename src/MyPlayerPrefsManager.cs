@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class MyPlayerPrefsManager {
+
+	public static int loadZeroIfFirstTime() {
+		return PlayerPrefs.GetInt("ZeroIfFirstTime", 0);
+	}
+
+	public static void saveZeroIfFirstTime(int value) {
+		PlayerPrefs.SetInt("ZeroIfFirstTime", value);
+	}
+
+	public static int loadCoin() {
+		return PlayerPrefs.GetInt("Coin", 0);
+	}
+
+	public static void saveCoin(int coins) {
+		PlayerPrefs.SetInt("Coin", coins);
+	}
+
+	public static string loadLanguage() {
+		return PlayerPrefs.GetString("Language", string.Empty);
+	}
+
+	public static void saveLanguage(string language) {
+		PlayerPrefs.SetString("Language", language);
+	}
+}
