@@ -69,6 +69,8 @@ public class MyHintDialogBoxManager : MonoBehaviour {
 	
 	void OkButtonOnClick(GameObject go)
     {
+		if (clickDisabled)
+			return;
 		clickDisabled = true;
 		
 		GameObject.Find("SoundManager").GetComponent<MySoundManager>().PlaySoundClick();

@@ -51,5 +51,9 @@ public static class NGUITools {
 }
 
 public static class Localization {
-	public static string language;
+	// Kept in PlayerPrefs, so the language chosen at the first start is in use at the next ones.
+	public static string language {
+		get { return PlayerPrefs.GetString("Language"); }
+		set { PlayerPrefs.SetString("Language", value); }
+	}
 }

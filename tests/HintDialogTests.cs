@@ -35,17 +35,19 @@ public class HintDialogTests : SceneTest {
 			Assert.Equal(name == icon, GameObject.Find(name).GetComponent<UISprite>().enabled);
 	}
 
-	[Fact]
-	public void CancelAnswersFalseOnceUntilShownAgain() {
-		Type("send GameManager ShowScreen HintDialogBox", "click CancelButton");
-		Assert.False(answer);
+	[Theory]
+	[InlineData("OkButton", true)]
+	[InlineData("CancelButton", false)]
+	public void EachButtonAnswersOnceUntilShownAgain(string button, bool response) {
+		Type("send GameManager ShowScreen HintDialogBox", "click " + button);
+		Assert.Equal(response, answer);
 
 		answer = null;
-		Assert.Equal("", Type("click CancelButton"));
+		Assert.Equal("", Type("click " + button));
 		Assert.Null(answer);
 
-		Type("send GameManager ShowScreen HintDialogBox", "click CancelButton");
-		Assert.False(answer);
+		Type("send GameManager ShowScreen HintDialogBox", "click " + button);
+		Assert.Equal(response, answer);
 	}
 
 	[Fact]

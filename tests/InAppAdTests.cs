@@ -92,6 +92,13 @@ public class InAppAdTests : SceneTest, IClassFixture<InAppAdServer> {
 		Assert.False(File.Exists(DataFile("../flagquiz.png")));
 	}
 
+	[Fact]
+	public void IconTheServerDoesNotHaveIsNotSaved() {
+		GameObject.Find("InAppAdButton").GetComponent<MyInAppAdButtonManager>().appIcon = "missing.png";
+
+		Assert.False(File.Exists(DataFile("missing.png")));
+	}
+
 	[Theory]
 	[InlineData(NetworkReachability.NotReachable, null)]
 	[InlineData(NetworkReachability.ReachableViaLocalAreaNetwork, "http://127.0.0.1:9")]
