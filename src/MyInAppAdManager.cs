@@ -40,18 +40,18 @@ public class MyInAppAdManager : MonoBehaviour {
 
 	private void DestroyInAppAdButtons()
     {
-		GameObject receivedGameObject;
+		GameObject InAppAdGridGO;
 		int childCount;
 
-		receivedGameObject = GameObject.Find ("/UI Root/Camera/InAppAdScreen/Scrollview/Grid");
+		InAppAdGridGO = GameObject.Find ("/UI Root/Camera/InAppAdScreen/Scrollview/Grid");
 
-		childCount = receivedGameObject.transform.childCount;
+		childCount = InAppAdGridGO.transform.childCount;
 		while (childCount > 0)
         {
-			NGUITools.Destroy(receivedGameObject.transform.GetChild(0).gameObject);
+			NGUITools.Destroy(InAppAdGridGO.transform.GetChild(0).gameObject);
 			childCount --;
 		}
-		receivedGameObject.GetComponent<UIGrid>().Reposition();
+		InAppAdGridGO.GetComponent<UIGrid>().Reposition();
 	}
 
 	void BackButtonOnClick(GameObject receivedObj)
